@@ -638,7 +638,7 @@ namespace SelvoZa
 
         private void btnExportCsv_Click(object sender, EventArgs e)
         {
-            this.ExportExcel();
+            this.ExportCsvFileDialogForm();
         }
 
         private void copyAlltoClipboard()

@@ -174,9 +174,9 @@ namespace SelvoZa
                     this.textBox_result.AppendText(sb.ToString());
                     int errorCount = XmlValidator.GetXmlErrorListStr().Where(ro => (ro.errorType == XmlValidator.ErrorType.BSR &&
                                                            ro.errorMessage.Contains("contains generic terms") &&
-                                                           ro.errorCode.Contains("BusinessType") ||
+                                                           (ro.errorCode.Contains("BusinessType") ||
                                                       ro.errorCode.Contains("SenderBusiness") ||
-                                                      ro.errorCode.Contains("ReceiverBusiness")
+                                                      ro.errorCode.Contains("ReceiverBusiness"))
                                                            )).Count();
                     if (errorCount > 0)
                     {

@@ -31,7 +31,7 @@ namespace SelvoZa
                     this.comboBoxYear.Items.Add(y);
                 }
             }
-            catch (NewException er)
+            catch (Exception er)
             {
                 MessageBox.Show($"Error in loading XSD Configurations: {er.Message}", "Error", MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
@@ -71,6 +71,7 @@ namespace SelvoZa
                 // Show error message if any.
                 MessageBox.Show(e.Error.Message, "Error", MessageBoxButtons.OK,
                     MessageBoxIcon.Warning);
+                this.btn_validate.Enabled = true;
                 this.btn_validate.Text = "Validate";
                 this.Cursor = Cursors.Default;
             }
@@ -96,6 +97,7 @@ namespace SelvoZa
             {
                 // Finally, handle the case where the operation 
                 // succeeded.
+                this.btn_validate.Enabled = true;
                 this.btn_validate.Text = "Validate";
                 this.Cursor = Cursors.Default;
 
@@ -362,9 +364,9 @@ namespace SelvoZa
                                           $"," +
                                           $"{row.Cells["Error_Type"].Value}" +
                                           $"," +
-                                          $"{"\""}{row.Cells["Error_Message"].Value}{"\""}" +
+                                          $"{"\""}{row.Cells["Error_Message"].Value?.ToString().Replace("\"", "\"\"")}{"\""}" +
                                           $"," +
-                                          $"{"\""}{row.Cells["Error_Line"].Value}{"\""}");
+                                          $"{"\""}{row.Cells["Error_Line"].Value?.ToString().Replace("\"", "\"\"")}{"\""}");
                         }
 
                         File.WriteAllText(this.saveFileDialog.FileName, csv.ToString(), Encoding.UTF8);
@@ -687,6 +689,7 @@ namespace SelvoZa
             this.radioButton_CTR.Checked = true;
             this.checkBoxStockBroker.Checked = false;
             this.textBox_xmlFilePath.ResetText();
+            this.xmlFilePath = null;
             this.openFileDialog.Reset();
             this.saveFileDialog.Reset();
             this.comboBoxYear.ResetText();
@@ -792,6 +795,7 @@ namespace SelvoZa
                 }
                 catch (Exception ex)
                 {
+                    this.Cursor = Cursors.Default;
                     MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }

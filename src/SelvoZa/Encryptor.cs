@@ -32,7 +32,7 @@ namespace SelvoZa
         }
         catch (FormatException ex)
         {
-            throw new NewException($"Error in Decrypting the Configuration file: {ex.Message}", ex.InnerException);
+            throw new NewException($"Error in Decrypting the Configuration file: {ex.Message}", ex);
         }
         var rijndaelManaged = new RijndaelManaged
         {
@@ -48,7 +48,12 @@ namespace SelvoZa
                     using (var cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Read))
                     {
                         var output = new byte[inputBuffer.Length];
-                        var bytesRead = cs.Read(output, 0, output.Length);
+                        var bytesRead = 0;
+                        int read;
+                        while ((read = cs.Read(output, bytesRead, output.Length - bytesRead)) > 0)
+                        {
+                            bytesRead += read;
+                        }
                         s = Encoding.UTF8.GetString(output, 0, bytesRead);
                     }
                 }
@@ -57,7 +62,7 @@ namespace SelvoZa
         catch (CryptographicException ex)
         {
             s = string.Empty;
-            throw new NewException($"Error in Decrypting the Configuration file: {ex.Message}", ex.InnerException);
+            throw new NewException($"Error in Decrypting the Configuration file: {ex.Message}", ex);
         }
 
         return s;

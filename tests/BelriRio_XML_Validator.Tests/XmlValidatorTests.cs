@@ -175,6 +175,19 @@ namespace SelvoZa
         }
 
         [Fact]
+        public void RecordsWithoutAMandatoryFieldKeepTheBusinessRules()
+        {
+            // the USD record loses its currency code, the LKR record its first address line
+            string path = this.WriteToTemp("MissingFields.xml", File.ReadAllLines("Data/CTR_Faults.xml").Where(l => !l.Contains("<CurCode>USD</CurCode>") && !l.Contains("<AddressLine1>No 1</AddressLine1>")));
+
+            Validate("CTR", path);
+
+            var errors = XmlValidator.GetXmlErrorListStr();
+            Assert.Contains(errors, e => e.errorType == XmlValidator.ErrorType.BSR && e.errorLineNumber == 69 && e.errorMessage.Contains("Address is inadequate"));
+            Assert.Contains(errors, e => e.errorType == XmlValidator.ErrorType.BSR && e.errorLineNumber == 75 && e.errorMessage.Contains("Amount cannot be less than 1000000.00"));
+        }
+
+        [Fact]
         public void MissingInlineSchemaIsReported()
         {
             string path = this.WriteToTemp("NoSchema.xml", File.ReadAllLines("Data/CTR.xml").Where(l => !l.Contains("xs:")));

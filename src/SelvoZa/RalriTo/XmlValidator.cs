@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Security.Cryptography;
 using System.IO;
 using System.Xml;
@@ -580,8 +581,8 @@ namespace SelvoZa
 				{
 					SetProgress(((i + 1) * 9 / xmlLines.Count()) + 50);
 				}
-				SetProgress(59);
 			}
+			SetProgress(59);
 		}
 
 		private static void ValidateCommonBusRules()
@@ -746,11 +747,11 @@ namespace SelvoZa
 								XElement AL2 = bc.Element("AddressLine2");
 								XElement AL3 = bc.Element("AddressLine3");
 
-								int x = ((IXmlLineInfo)AL1).HasLineInfo() ? ((IXmlLineInfo)AL1).LineNumber : -1;
+								int x = ((IXmlLineInfo)(AL1 ?? bc)).HasLineInfo() ? ((IXmlLineInfo)(AL1 ?? bc)).LineNumber : -1;
 								x = x + linesToSkip;
 								string MessageToLog = string.Format("Validation Error: Address is inadequate (AddressLine1 + AddressLine2 + AddressLine3)");
 								XmlErrorListAdd(MessageToLog);
-								string xmlerr = string.Format("{0} {1} {2}", AL1.ToString(), AL2 == null ? "" : AL2.ToString(), AL3 == null ? "" : AL3.ToString());
+								string xmlerr = string.Format("{0} {1} {2}", AL1 == null ? "" : AL1.ToString(), AL2 == null ? "" : AL2.ToString(), AL3 == null ? "" : AL3.ToString());
 								XmlErrorListStrAdd(new XmlError
 								{
 									errorType = ErrorType.BSR,
@@ -773,7 +774,7 @@ namespace SelvoZa
 					//Amount cannot be less than 1000000.00 for LKR transactions
 					decimal amount = 0.0M;
 					List<XElement> ctrAmountVals = (from d in xdoc.Descendants("Table")
-													where d.Element("CurCode").Value.Trim().ToLower().Contains("lkr") && (decimal.TryParse(d.Element("Amount").Value.ToLower().Trim(), out amount) && amount < 1000000.0M)
+													where d.Element("CurCode") != null && d.Element("Amount") != null && d.Element("CurCode").Value.Trim().ToLower().Contains("lkr") && (decimal.TryParse(d.Element("Amount").Value.ToLower().Trim(), NumberStyles.Number, CultureInfo.InvariantCulture, out amount) && amount < 1000000.0M)
 													select d).ToList();
 
 					if (!ctrAmountVals.Equals(null))
@@ -830,11 +831,11 @@ namespace SelvoZa
 								XElement AL2 = bc.Element("ReceiverAddress2");
 								XElement AL3 = bc.Element("ReceiverAddress3");
 
-								int x = ((IXmlLineInfo)AL1).HasLineInfo() ? ((IXmlLineInfo)AL1).LineNumber : -1;
+								int x = ((IXmlLineInfo)(AL1 ?? bc)).HasLineInfo() ? ((IXmlLineInfo)(AL1 ?? bc)).LineNumber : -1;
 								x = x + linesToSkip;
 								string MessageToLog = string.Format("Validation Error: Address is inadequate (ReceiverAddress1 + ReceiverAddress2 + ReceiverAddress3).");
 								XmlErrorListAdd(MessageToLog);
-								string xmlerr = string.Format("{0} {1} {2}", AL1.ToString(), AL2 == null ? "" : AL2.ToString(), AL3 == null ? "" : AL3.ToString());
+								string xmlerr = string.Format("{0} {1} {2}", AL1 == null ? "" : AL1.ToString(), AL2 == null ? "" : AL2.ToString(), AL3 == null ? "" : AL3.ToString());
 								XmlErrorListStrAdd(new XmlError
 								{
 									errorType = ErrorType.BSR,
@@ -874,11 +875,11 @@ namespace SelvoZa
 								XElement AL1 = bc.Element("SenderAddress1");
 								XElement AL2 = bc.Element("SenderAddress2");
 								XElement AL3 = bc.Element("SenderAddress3");
-								int x = ((IXmlLineInfo)AL1).HasLineInfo() ? ((IXmlLineInfo)AL1).LineNumber : -1;
+								int x = ((IXmlLineInfo)(AL1 ?? bc)).HasLineInfo() ? ((IXmlLineInfo)(AL1 ?? bc)).LineNumber : -1;
 								x = x + linesToSkip;
 								string MessageToLog = string.Format("Validation Error: Address is inadequate (SenderAddress1 + SenderAddress2 + SenderAddress3).");
 								XmlErrorListAdd(MessageToLog);
-								string xmlerr = string.Format("{0} {1} {2}", AL1.ToString(), AL2 == null ? "" : AL2.ToString(), AL3 == null ? "" : AL3.ToString());
+								string xmlerr = string.Format("{0} {1} {2}", AL1 == null ? "" : AL1.ToString(), AL2 == null ? "" : AL2.ToString(), AL3 == null ? "" : AL3.ToString());
 								XmlErrorListStrAdd(new XmlError
 								{
 									errorType = ErrorType.BSR,
@@ -1099,7 +1100,7 @@ namespace SelvoZa
 								   select new XsdConifigMatch
 								   {
 									   FileName = file.FullName,
-									   Value = (from Match match in matches select float.Parse(match.Groups[1].Value)).FirstOrDefault()
+									   Value = (from Match match in matches select float.Parse(match.Groups[1].Value, CultureInfo.InvariantCulture)).FirstOrDefault()
 								   }).Max().FileName;
 			}
 			catch (Exception)
@@ -1410,7 +1411,10 @@ namespace SelvoZa
 			XmlSchemaSet set = new XmlSchemaSet();
 			try
 			{
-				objXmlSchema = XmlSchema.Read(XmlReader.Create(schemaFileName), new ValidationEventHandler(XmlReaderSettings_ValidationEventHandler));
+				using (XmlReader schemaReader = XmlReader.Create(schemaFileName))
+				{
+					objXmlSchema = XmlSchema.Read(schemaReader, new ValidationEventHandler(XmlReaderSettings_ValidationEventHandler));
+				}
 				XmlUrlResolver urlResolver = new XmlUrlResolver();
 				urlResolver.CachePolicy = new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.CacheIfAvailable);
 
@@ -1662,6 +1666,7 @@ namespace SelvoZa
 			{
 				XmlErrorListAdd(string.Format("XML file {0} validation failed at {1}%. XML file is not a valid XML.", xmlFile, GetValidationCounter(), ex.Message));
 			}
+			File.Delete(tempFileName);
 
 
 			try
@@ -2299,7 +2304,7 @@ namespace SelvoZa
 			ReplaceCharMap.Add("€", "E");
 			ReplaceCharMap.Add("‚", ",");
 			ReplaceCharMap.Add("ƒ", "f");
-			ReplaceCharMap.Add("„", "\"");
+			ReplaceCharMap.Add("„", "&quot;");
 			ReplaceCharMap.Add("…", ".");
 			ReplaceCharMap.Add("†", "+");
 			ReplaceCharMap.Add("‡", "+");
@@ -2318,7 +2323,7 @@ namespace SelvoZa
 			ReplaceCharMap.Add("˜", "~");
 			ReplaceCharMap.Add("™", " ");
 			ReplaceCharMap.Add("š", "s");
-			ReplaceCharMap.Add("›", ">");
+			ReplaceCharMap.Add("›", "&gt;");
 			ReplaceCharMap.Add("œ", "oe");
 			ReplaceCharMap.Add("ž", "z");
 			ReplaceCharMap.Add("Ÿ", "Y");
@@ -2332,7 +2337,7 @@ namespace SelvoZa
 			ReplaceCharMap.Add("¨", " ");
 			ReplaceCharMap.Add("©", " ");
 			ReplaceCharMap.Add("ª", "a");
-			ReplaceCharMap.Add("«", "<<");
+			ReplaceCharMap.Add("«", "&lt;&lt;");
 			ReplaceCharMap.Add("¬", " ");
 			ReplaceCharMap.Add("®", " ");
 			ReplaceCharMap.Add("¯", "-");// OVERLINE
@@ -2347,7 +2352,7 @@ namespace SelvoZa
 			ReplaceCharMap.Add("¸", ",");
 			ReplaceCharMap.Add("¹", "^1");
 			ReplaceCharMap.Add("º", " ");
-			ReplaceCharMap.Add("»", ">>");
+			ReplaceCharMap.Add("»", "&gt;&gt;");
 			ReplaceCharMap.Add("¼", "1/4");
 			ReplaceCharMap.Add("½", "1/2");
 			ReplaceCharMap.Add("¾", "3/4");

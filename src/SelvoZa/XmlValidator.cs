@@ -1736,9 +1736,9 @@ namespace SelvoZa
 							string pattern = @"\[([^\]]+)\]";
 							string pattA = @"\(\?\=\.\*\[([^\]]+)\](?:\+|\{[0-9],[0-9]?\})\)\.\*\$";
 							Regex regG = new Regex(pattern);
-							Regex regGreaterThanOne1 = new Regex(pattA);
+							Regex regGreaterThanOne = new Regex(pattA);
 							var gMatch = regG.Match(special);
-							var gMatchGtOne = regGreaterThanOne1.Match(special);
+							var gMatchGtOne = regGreaterThanOne.Match(special);
 
 							string achars = "";
 							string acharsGtOne = "";
@@ -1765,29 +1765,29 @@ namespace SelvoZa
 									acharsGtOne = string.Format("[{0}]", gMatchGtOne.Groups[1].Value);
 								}
 							}
-							var xx = nodeWithError == string.Empty ? " " : nodeWithError;
-							var ii = new Regex(special);
-							var yy = new Regex("");
-							var zz = new Regex("");
+							var invalidValue = nodeWithError == string.Empty ? " " : nodeWithError;
+							var patternRegex = new Regex(special);
+							var invalidCharsRegex = new Regex("");
+							var mandatoryCharsRegex = new Regex("");
 
-							if (ii.Matches(xx).Count == 0)
+							if (patternRegex.Matches(invalidValue).Count == 0)
 							{
-								yy = new Regex(achars);
-								zz = new Regex(acharsGtOne);
+								invalidCharsRegex = new Regex(achars);
+								mandatoryCharsRegex = new Regex(acharsGtOne);
 							}
-							var matches = ii.Matches(xx);
-							if (ii.Matches(xx).Count > 0)
+							var matches = patternRegex.Matches(invalidValue);
+							if (patternRegex.Matches(invalidValue).Count > 0)
 							{
-								matches = ii.Matches(xx);
+								matches = patternRegex.Matches(invalidValue);
 								foreach (Match m in matches)
 								{
 									if (!string.IsNullOrEmpty(m.Value))
 									{
-										if ((m.Index + m.Length) == xx.Length)
+										if ((m.Index + m.Length) == invalidValue.Length)
 										{
 											indexN.Add(m.Index - 1);
 										}
-										else if ((m.Index + m.Length < xx.Length))
+										else if ((m.Index + m.Length < invalidValue.Length))
 										{
 											if (matches.Count > 0 && m.Index > 0)
 											{
@@ -1803,14 +1803,14 @@ namespace SelvoZa
 							}
 							else
 							{
-								var matches1 = yy.Matches(xx);
-								if (matches1.Count == 0)
+								var invalidCharMatches = invalidCharsRegex.Matches(invalidValue);
+								if (invalidCharMatches.Count == 0)
 								{
 									indexN.Add(0);
 								}
 								else
 								{
-									foreach (Match m in matches1)
+									foreach (Match m in invalidCharMatches)
 									{
 										if (!string.IsNullOrEmpty(m.Value))
 										{
@@ -1824,40 +1824,40 @@ namespace SelvoZa
 
 
 							string positions = "At position(s); ";
-							foreach (var cd in indexN)
+							foreach (var position in indexN)
 							{
-								char result = xx[cd];
+								char result = invalidValue[position];
 								if (!result.Equals(string.Empty))
 								{
-									positions += (cd + 1) + ": " + (xx[cd] == ' ' ? " (SPACE)" : (xx[cd] == '\n') || (xx[cd] == '\r') ? "(NEW LINE)" : result.ToString()) + ",";
+									positions += (position + 1) + ": " + (invalidValue[position] == ' ' ? " (SPACE)" : (invalidValue[position] == '\n') || (invalidValue[position] == '\r') ? "(NEW LINE)" : result.ToString()) + ",";
 								}
 							}
 
 							var cusErrorMsg = "";
-							string iiNoMatch;
+							string unmatchedText;
 
-							if (ii.Matches(xx).Count > 0)
+							if (patternRegex.Matches(invalidValue).Count > 0)
 							{
-								iiNoMatch = ii.Replace(xx, String.Empty);
+								unmatchedText = patternRegex.Replace(invalidValue, String.Empty);
 
-								for (int j = 0; j < iiNoMatch.Length; j++)
+								for (int j = 0; j < unmatchedText.Length; j++)
 								{
-									char c1 = iiNoMatch[j];
+									char c1 = unmatchedText[j];
 
 									cusErrorMsg += c1 == ' ' ? "(SPACE)" :
 										(c1 == '\n') || (c1 == '\r') ? "(NEW LINE)" :
 										c1.ToString();
 								}
 							}
-							else if (yy.Matches(xx).Count > 0)
+							else if (invalidCharsRegex.Matches(invalidValue).Count > 0)
 							{
-								foreach (var everyMatch in yy.Matches(xx))
+								foreach (var everyMatch in invalidCharsRegex.Matches(invalidValue))
 								{
-									iiNoMatch = everyMatch.ToString();
+									unmatchedText = everyMatch.ToString();
 
-									for (int j = 0; j < iiNoMatch.Length; j++)
+									for (int j = 0; j < unmatchedText.Length; j++)
 									{
-										char c1 = iiNoMatch[j];
+										char c1 = unmatchedText[j];
 
 										cusErrorMsg += c1 == ' ' ? "(SPACE)" :
 											(c1 == '\n') || (c1 == '\r') ? "(NEW LINE)" :
@@ -1865,13 +1865,13 @@ namespace SelvoZa
 									}
 								}
 							}
-							else if ((yy.Matches(xx).Count == 0) && (zz.Matches(xx).Count > 0))
+							else if ((invalidCharsRegex.Matches(invalidValue).Count == 0) && (mandatoryCharsRegex.Matches(invalidValue).Count > 0))
 							{
-								cusErrorMsg = string.Format("{0} : {1}", ", Minimum length not met", xx);
+								cusErrorMsg = string.Format("{0} : {1}", ", Minimum length not met", invalidValue);
 							}
-							else if (zz.Matches(xx).Count == 0)
+							else if (mandatoryCharsRegex.Matches(invalidValue).Count == 0)
 							{
-								cusErrorMsg = string.Format("{0} ({1}): {2}", ", No acceptable mandatory characters", gMatchGtOne.Groups[1].Value, xx);
+								cusErrorMsg = string.Format("{0} ({1}): {2}", ", No acceptable mandatory characters", gMatchGtOne.Groups[1].Value, invalidValue);
 							}
 							string invalidChars = string.Format("Invalid Characters: {0}", cusErrorMsg);
 

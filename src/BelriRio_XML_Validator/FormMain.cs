@@ -52,7 +52,7 @@ namespace SelvoZa
 
             // add validation progress events
             XmlValidator.CounterIncreased += this.ValidationCounterIncreased;
-            XmlValidator.CounterReachedLimit += this.ValidationCounterOReachedLimit;
+            XmlValidator.CounterReachedLimit += this.ValidationCounterReachedLimit;
 
             this.backgroundWorker1.DoWork += this.BackgroundWorker1_DoWork;
             this.backgroundWorker1.ProgressChanged += this.BackgroundWorker1_ProgressChanged;
@@ -417,7 +417,7 @@ namespace SelvoZa
             }
         }
 
-        private void ValidationCounterOReachedLimit(object sender, EventArgs e)
+        private void ValidationCounterReachedLimit(object sender, EventArgs e)
         {
         }
 

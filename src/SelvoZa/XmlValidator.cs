@@ -86,7 +86,7 @@ namespace SelvoZa
 
 		private static string xmlFile;
 		private static string schemaFileName;
-		private static string xmlFileHash;
+		private static string schemaFileHash;
 		private static string schemaNamespace = "";
 
 		//Private Variables
@@ -626,7 +626,7 @@ namespace SelvoZa
 			{
 				if (genericTermRecords.Count > 0)
 				{
-					int cust = (genericTermRecords.Count / (19)) + (genericTermRecords.Count % (Convert.ToInt32(19)));
+					int progressStep = (genericTermRecords.Count / (19)) + (genericTermRecords.Count % (Convert.ToInt32(19)));
 					int a = 0;
 					int b = 0;
 					foreach (XElement rec in genericTermRecords)
@@ -643,7 +643,7 @@ namespace SelvoZa
 							errorCode = rec.ToString()
 						});
 						a++;
-						if (a == cust)
+						if (a == progressStep)
 						{
 							a = 0;
 							SetProgress(((b + 1) * 19 / genericTermRecords.Count()) + 60);
@@ -662,7 +662,7 @@ namespace SelvoZa
 
 				if (bankcodes.Count > 0)
 				{
-					int cust = (bankcodes.Count / (5)) + (bankcodes.Count % (Convert.ToInt32(5)));
+					int progressStep = (bankcodes.Count / (5)) + (bankcodes.Count % (Convert.ToInt32(5)));
 					int a = 0;
 					int b = 0;
 					foreach (XElement bc in bankcodes)
@@ -679,7 +679,7 @@ namespace SelvoZa
 							errorCode = bc.ToString()
 						});
 						a++;
-						if (a == cust)
+						if (a == progressStep)
 						{
 							a = 0;
 							SetProgress(((b + 1) * 5 / bankcodes.Count()) + 79);
@@ -695,7 +695,7 @@ namespace SelvoZa
 			{
 				if (valueDates.Count > 0)
 				{
-					int cust = (valueDates.Count / (5)) + (valueDates.Count % (Convert.ToInt32(5)));
+					int progressStep = (valueDates.Count / (5)) + (valueDates.Count % (Convert.ToInt32(5)));
 					int a = 0;
 					int b = 0;
 					foreach (XElement bc in valueDates)
@@ -712,7 +712,7 @@ namespace SelvoZa
 							errorCode = bc.ToString()
 						});
 						a++;
-						if (a == cust)
+						if (a == progressStep)
 						{
 							a = 0;
 							SetProgress(((b + 1) * 5 / valueDates.Count()) + 84);
@@ -738,7 +738,7 @@ namespace SelvoZa
 					{
 						if (ctrAddress.Count > 0)
 						{
-							int cust = (ctrAddress.Count / (5)) + (ctrAddress.Count % (Convert.ToInt32(5)));
+							int progressStep = (ctrAddress.Count / (5)) + (ctrAddress.Count % (Convert.ToInt32(5)));
 							int a = 0;
 							int b = 0;
 							foreach (XElement bc in ctrAddress)
@@ -760,7 +760,7 @@ namespace SelvoZa
 									errorCode = xmlerr
 								});
 								a++;
-								if (a == cust)
+								if (a == progressStep)
 								{
 									a = 0;
 
@@ -781,7 +781,7 @@ namespace SelvoZa
 					{
 						if (ctrAmountVals.Count > 0)
 						{
-							int cust = (ctrAmountVals.Count / (5)) + (ctrAmountVals.Count % (Convert.ToInt32(5)));
+							int progressStep = (ctrAmountVals.Count / (5)) + (ctrAmountVals.Count % (Convert.ToInt32(5)));
 							int a = 0;
 							int b = 0;
 							foreach (XElement bc in ctrAmountVals.Elements("Amount"))
@@ -799,7 +799,7 @@ namespace SelvoZa
 									errorCode = bc.ToString()
 								});
 								a++;
-								if (a == cust)
+								if (a == progressStep)
 								{
 									a = 0;
 									SetProgress(((b + 1) * 5 / ctrAmountVals.Count()) + 94);
@@ -822,7 +822,7 @@ namespace SelvoZa
 					{
 						if (eftinAdd.Count > 0)
 						{
-							int cust = (eftinAdd.Count / (10)) + (eftinAdd.Count % (Convert.ToInt32(10)));
+							int progressStep = (eftinAdd.Count / (10)) + (eftinAdd.Count % (Convert.ToInt32(10)));
 							int a = 0;
 							int b = 0;
 							foreach (XElement bc in eftinAdd)
@@ -844,7 +844,7 @@ namespace SelvoZa
 									errorCode = xmlerr
 								});
 								a++;
-								if (a == cust)
+								if (a == progressStep)
 								{
 									a = 0;
 									SetProgress(((b + 1) * 10 / eftinAdd.Count()) + 89);
@@ -857,20 +857,20 @@ namespace SelvoZa
 					break;
 				case FileTypes.EFTOUT:
 					//Address should have at least 10 numbers/alphabets
-					List<XElement> eftoutAdd7 = (from d in xdoc.Descendants("Table")
+					List<XElement> eftoutAdd = (from d in xdoc.Descendants("Table")
 												 where (d.Element("SenderAddress1") == null ? 0 : (from c in d.Element("SenderAddress1").Value.Trim().ToCharArray() where char.IsLetterOrDigit(c) select c).Count())
 						   + (d.Element("SenderAddress2") == null ? 0 : (from c in d.Element("SenderAddress2").Value.Trim().ToCharArray() where char.IsLetterOrDigit(c) select c).Count())
 						   + (d.Element("SenderAddress3") == null ? 0 : (from c in d.Element("SenderAddress3").Value.Trim().ToCharArray() where char.IsLetterOrDigit(c) select c).Count()) < 10
 												 select d).ToList();
 
-					if (!eftoutAdd7.Equals(null))
+					if (!eftoutAdd.Equals(null))
 					{
-						if (eftoutAdd7.Count > 0)
+						if (eftoutAdd.Count > 0)
 						{
-							int cust = (eftoutAdd7.Count / (10)) + (eftoutAdd7.Count % (Convert.ToInt32(10)));
+							int progressStep = (eftoutAdd.Count / (10)) + (eftoutAdd.Count % (Convert.ToInt32(10)));
 							int a = 0;
 							int b = 0;
-							foreach (XElement bc in eftoutAdd7)
+							foreach (XElement bc in eftoutAdd)
 							{
 								XElement AL1 = bc.Element("SenderAddress1");
 								XElement AL2 = bc.Element("SenderAddress2");
@@ -888,10 +888,10 @@ namespace SelvoZa
 									errorCode = xmlerr
 								});
 								a++;
-								if (a == cust)
+								if (a == progressStep)
 								{
 									a = 0;
-									SetProgress(((b + 1) * 10 / eftoutAdd7.Count()) + 89);
+									SetProgress(((b + 1) * 10 / eftoutAdd.Count()) + 89);
 								}
 								b++;
 							}
@@ -1253,26 +1253,26 @@ namespace SelvoZa
 			{
 				case FileTypes.CTR:
 					schemaFileName = xsdConfigs.Find(x => x.fileType.Contains("CTR")).fileName;
-					xmlFileHash = xsdConfigs.Find(x => x.fileType.Contains("CTR")).hashcode;
+					schemaFileHash = xsdConfigs.Find(x => x.fileType.Contains("CTR")).hashcode;
 					break;
 				case FileTypes.EFTIN:
 					schemaFileName = xsdConfigs.Find(x => x.fileType.Contains("EFTIN")).fileName;
-					xmlFileHash = xsdConfigs.Find(x => x.fileType.Contains("EFTIN")).hashcode;
+					schemaFileHash = xsdConfigs.Find(x => x.fileType.Contains("EFTIN")).hashcode;
 					break;
 				case FileTypes.EFTOUT:
 					schemaFileName = xsdConfigs.Find(x => x.fileType.Contains("EFTOUT")).fileName;
-					xmlFileHash = xsdConfigs.Find(x => x.fileType.Contains("EFTOUT")).hashcode;
+					schemaFileHash = xsdConfigs.Find(x => x.fileType.Contains("EFTOUT")).hashcode;
 					break;
 				case FileTypes.CTR_SB:
 					schemaFileName = xsdConfigs.Find(x => x.fileType.Contains("CTR_SB")).fileName;
-					xmlFileHash = xsdConfigs.Find(x => x.fileType.Contains("CTR_SB")).hashcode;
+					schemaFileHash = xsdConfigs.Find(x => x.fileType.Contains("CTR_SB")).hashcode;
 					break;
 			}
 			if (!File.Exists(schemaFileName))
 			{
 				throw new NewException(string.Format("Schema file {0} does not exist.", schemaFileName));
 			}
-			if (!XmlValidator.FileHashCodeMatch(xmlFileHash, schemaFileName))
+			if (!XmlValidator.FileHashCodeMatch(schemaFileHash, schemaFileName))
 			{
 				throw new NewException(string.Format("Hashcode of XSD file {0} does not match.", schemaFileName));
 			}
@@ -1347,7 +1347,7 @@ namespace SelvoZa
 				ValidationCounterOnIncreased(EventArgs.Empty);
 				if (x == valProTotal)
 				{
-					ValidationCounterOReachedLimit(EventArgs.Empty);
+					ValidationCounterOnReachedLimit(EventArgs.Empty);
 				}
 			}
 		}
@@ -1368,7 +1368,7 @@ namespace SelvoZa
 				handler(null, e);
 			}
 		}
-		private static void ValidationCounterOReachedLimit(EventArgs e)
+		private static void ValidationCounterOnReachedLimit(EventArgs e)
 		{
 			EventHandler handler = CounterReachedLimit;
 			if (handler != null)
@@ -2239,7 +2239,7 @@ namespace SelvoZa
 		{
 			string[] xmlLines = xmlReadLines;
 			Regex regexAscciiCheck = new Regex(@"[^ -~]");
-			Regex doubleQuoteSpl = new Regex(@"&(?!(?:apos|quot|[gl]t|amp);|#)");
+			Regex xmlUnacceptable = new Regex(@"&(?!(?:apos|quot|[gl]t|amp);|#)");
 			Regex quoteSpl = new Regex("‘|’|'|&apos;");
 			Regex xmlValueRegex = new Regex(@"(?<spaces>\s*)(?<startTag><[A-Za-z1-3]+>)(?<value>.*)(?<endTag><\/[A-Za-z1-3]+>)");
 			Regex doubleQuoteSplWithVal = new Regex("\"|“|”");
@@ -2252,11 +2252,11 @@ namespace SelvoZa
 				if (xmlLines[i] != string.Empty)
 				{
 					MatchCollection AsciiChar = regexAscciiCheck.Matches(xmlLines[i]);
-					MatchCollection unacceptableChars = doubleQuoteSpl.Matches(xmlLines[i]);
+					MatchCollection unacceptableChars = xmlUnacceptable.Matches(xmlLines[i]);
 					MatchCollection quoteSplChr = quoteSpl.Matches(xmlLines[i]);
 					if (unacceptableChars.Count > 0)
 					{
-						xmlLines[i] = doubleQuoteSpl.Replace(xmlLines[i], "&amp;");
+						xmlLines[i] = xmlUnacceptable.Replace(xmlLines[i], "&amp;");
 					}
 					if (quoteSplChr.Count > 0)
 					{

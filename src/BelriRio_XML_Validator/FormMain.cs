@@ -103,9 +103,9 @@ namespace SelvoZa
 
                 // show validation result
                 var resultDic = e.Result as Dictionary<string, int>;
-                int? instCode = resultDic["instCode"];
-                int? year = resultDic["year"];
-                int? month = resultDic["month"];
+                int instCode = resultDic["instCode"];
+                int year = resultDic["year"];
+                int month = resultDic["month"];
                 string fromDate = "";
                 string dateRangeFormat = @"{0}/{1:00}/{2:00} - {0}/{1:00}/{3:00}";
                 if (this.reportingHalf == 1)
@@ -114,11 +114,11 @@ namespace SelvoZa
                 }
                 else if (this.reportingHalf == 2)
                 {
-                    fromDate = string.Format(dateRangeFormat, year, month, 16, DateTime.DaysInMonth(year.Value, month.Value));
+                    fromDate = string.Format(dateRangeFormat, year, month, 16, DateTime.DaysInMonth(year, month));
                 }
                 else if (this.reportingHalf == 3)
                 {
-                    fromDate = string.Format(dateRangeFormat, year, month, 1, DateTime.DaysInMonth(year.Value, month.Value));
+                    fromDate = string.Format(dateRangeFormat, year, month, 1, DateTime.DaysInMonth(year, month));
                 }
 
                 this.textBox_result.AppendText($"Institution Code: {instCode}{Environment.NewLine}");
@@ -136,7 +136,7 @@ namespace SelvoZa
                     this.labelMd5.Text = XmlValidator.GetValidFileMd5HashCode();
                     this.btnCopyMD5.Enabled = true;
 
-                    MessageBox.Show($"{"Validation Completed!"} {XmlValidator.GetValidationCounterValue()}%" +
+                    MessageBox.Show($"Validation Completed! {XmlValidator.GetValidationCounterValue()}%" +
                                     $"{Environment.NewLine}{message}", "Validation",
                                                 MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
@@ -145,7 +145,7 @@ namespace SelvoZa
                     message = "Errors Found. Invalid xml file";
                     this.labelMd5.Text = message;
                     this.btnCopyMD5.Enabled = false;
-                    MessageBox.Show($"{"Validation Completed!"} {XmlValidator.GetValidationCounterValue()}%" +
+                    MessageBox.Show($"Validation Completed! {XmlValidator.GetValidationCounterValue()}%" +
                                     $"{Environment.NewLine}{message}", "Validation",
                             MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
@@ -160,14 +160,14 @@ namespace SelvoZa
                     string val = XmlValidator.GetXmlErrorList().ElementAt(i);
                     if (chunkCounter++ < chunkSize)
                     {
-                        sb.Append($"{i + 1}{") "}{val}{Environment.NewLine}");
+                        sb.Append($"{i + 1}) {val}{Environment.NewLine}");
                     }
                     else
                     {
                         chunkCounter = 1;
                         this.textBox_result.AppendText(sb.ToString());
                         sb.Clear();
-                        sb.Append($"{i + 1}{") "}{val}{Environment.NewLine}");
+                        sb.Append($"{i + 1}) {val}{Environment.NewLine}");
                     }
                 }
 
@@ -355,18 +355,18 @@ namespace SelvoZa
                     if (this.saveFileDialog.ShowDialog() == DialogResult.OK)
                     {
                         var csv = new StringWriter();
-                        csv.WriteLine($"{"Row ID"},{"Line No"},{"Error Type"},{"Error Message"},{"Error Line"}");
+                        csv.WriteLine("Row ID,Line No,Error Type,Error Message,Error Line");
                         foreach (DataGridViewRow row in this.dataGridViewErrors.Rows)
                         {
                             csv.WriteLine($"{row.Cells["Row_ID"].Value}" +
-                                          $"," +
+                                          "," +
                                           $"{row.Cells["Line_No"].Value}" +
-                                          $"," +
+                                          "," +
                                           $"{row.Cells["Error_Type"].Value}" +
-                                          $"," +
-                                          $"{"\""}{row.Cells["Error_Message"].Value?.ToString().Replace("\"", "\"\"")}{"\""}" +
-                                          $"," +
-                                          $"{"\""}{row.Cells["Error_Line"].Value?.ToString().Replace("\"", "\"\"")}{"\""}");
+                                          "," +
+                                          $"\"{row.Cells["Error_Message"].Value?.ToString().Replace("\"", "\"\"")}\"" +
+                                          "," +
+                                          $"\"{row.Cells["Error_Line"].Value?.ToString().Replace("\"", "\"\"")}\"");
                         }
 
                         File.WriteAllText(this.saveFileDialog.FileName, csv.ToString(), Encoding.UTF8);
@@ -413,7 +413,7 @@ namespace SelvoZa
             else
             {
                 this.progressBarVal.Value = val;
-                this.labelPercent.Text = $"{val}%".ToString();
+                this.labelPercent.Text = $"{val}%";
             }
         }
 
@@ -779,13 +779,13 @@ namespace SelvoZa
                     {
                         this.textBox_result.ResetText();
                         
-                        this.textBox_result.AppendText($"{"XML file splitting completed"}{Environment.NewLine}");
-                        this.textBox_result.AppendText($"{"Original file: "}{this.textBox_xmlFilePath.Text}{Environment.NewLine}{Environment.NewLine}");
+                        this.textBox_result.AppendText($"XML file splitting completed{Environment.NewLine}");
+                        this.textBox_result.AppendText($"Original file: {this.textBox_xmlFilePath.Text}{Environment.NewLine}{Environment.NewLine}");
                         
-                        this.textBox_result.AppendText($"{splitFilePaths.Count()}{" New XML files created"}{Environment.NewLine}");
+                        this.textBox_result.AppendText($"{splitFilePaths.Count()} New XML files created{Environment.NewLine}");
                         for (int i = 0; i < splitFilePaths.Count(); i++)
                         {
-                            this.textBox_result.AppendText($"{i + 1}{".) "}{splitFilePaths.ElementAt(i)}{Environment.NewLine}");
+                            this.textBox_result.AppendText($"{i + 1}.) {splitFilePaths.ElementAt(i)}{Environment.NewLine}");
                         }
 
                         MessageBox.Show("XML File Split Completed", "File Split",
@@ -911,7 +911,7 @@ namespace SelvoZa
                         {
                             string combinedFileName = XmlValidator.CombineXmlFiles(selectedFiles);
 
-                            MessageBox.Show($"{selectedFiles.Count()} {"Xml Files Combined Successfully!"} {Environment.NewLine}File Path: {combinedFileName}", "Xml Files Combined",
+                            MessageBox.Show($"{selectedFiles.Count()} Xml Files Combined Successfully! {Environment.NewLine}File Path: {combinedFileName}", "Xml Files Combined",
                             MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
                         else

@@ -448,9 +448,8 @@ namespace SelvoZa
 			}
 		}
 
-		private static void ValidateSplChars(string[] xmlReadLines)
+		private static void ValidateSplChars(string[] xmlLines)
 		{
-			string[] xmlLines = xmlReadLines;
 
 
 			Regex asciiAcceptable = new Regex("^[ -~]*$");
@@ -626,7 +625,7 @@ namespace SelvoZa
 			{
 				if (genericTermRecords.Count > 0)
 				{
-					int progressStep = (genericTermRecords.Count / (19)) + (genericTermRecords.Count % (Convert.ToInt32(19)));
+					int progressStep = (genericTermRecords.Count / 19) + (genericTermRecords.Count % 19);
 					int a = 0;
 					int b = 0;
 					foreach (XElement rec in genericTermRecords)
@@ -662,7 +661,7 @@ namespace SelvoZa
 
 				if (bankcodes.Count > 0)
 				{
-					int progressStep = (bankcodes.Count / (5)) + (bankcodes.Count % (Convert.ToInt32(5)));
+					int progressStep = (bankcodes.Count / 5) + (bankcodes.Count % 5);
 					int a = 0;
 					int b = 0;
 					foreach (XElement bc in bankcodes)
@@ -695,7 +694,7 @@ namespace SelvoZa
 			{
 				if (valueDates.Count > 0)
 				{
-					int progressStep = (valueDates.Count / (5)) + (valueDates.Count % (Convert.ToInt32(5)));
+					int progressStep = (valueDates.Count / 5) + (valueDates.Count % 5);
 					int a = 0;
 					int b = 0;
 					foreach (XElement bc in valueDates)
@@ -738,7 +737,7 @@ namespace SelvoZa
 					{
 						if (ctrAddress.Count > 0)
 						{
-							int progressStep = (ctrAddress.Count / (5)) + (ctrAddress.Count % (Convert.ToInt32(5)));
+							int progressStep = (ctrAddress.Count / 5) + (ctrAddress.Count % 5);
 							int a = 0;
 							int b = 0;
 							foreach (XElement bc in ctrAddress)
@@ -781,7 +780,7 @@ namespace SelvoZa
 					{
 						if (ctrAmountVals.Count > 0)
 						{
-							int progressStep = (ctrAmountVals.Count / (5)) + (ctrAmountVals.Count % (Convert.ToInt32(5)));
+							int progressStep = (ctrAmountVals.Count / 5) + (ctrAmountVals.Count % 5);
 							int a = 0;
 							int b = 0;
 							foreach (XElement bc in ctrAmountVals.Elements("Amount"))
@@ -822,7 +821,7 @@ namespace SelvoZa
 					{
 						if (eftinAdd.Count > 0)
 						{
-							int progressStep = (eftinAdd.Count / (10)) + (eftinAdd.Count % (Convert.ToInt32(10)));
+							int progressStep = (eftinAdd.Count / 10) + (eftinAdd.Count % 10);
 							int a = 0;
 							int b = 0;
 							foreach (XElement bc in eftinAdd)
@@ -867,7 +866,7 @@ namespace SelvoZa
 					{
 						if (eftoutAdd.Count > 0)
 						{
-							int progressStep = (eftoutAdd.Count / (10)) + (eftoutAdd.Count % (Convert.ToInt32(10)));
+							int progressStep = (eftoutAdd.Count / 10) + (eftoutAdd.Count % 10);
 							int a = 0;
 							int b = 0;
 							foreach (XElement bc in eftoutAdd)
@@ -1723,9 +1722,8 @@ namespace SelvoZa
 					}
 					if (patternErr)
 					{
-						string NodeValPatt = xsdPatterns.Where(x => x.Key == objXmlReader.Name).FirstOrDefault().Value;
+						string fieldPattern = xsdPatterns.Where(x => x.Key == objXmlReader.Name).FirstOrDefault().Value;
 
-						string special = NodeValPatt;
 						List<int> indexN = new List<int>();
 						if (nodeWithError == string.Empty)
 						{
@@ -1737,8 +1735,8 @@ namespace SelvoZa
 							string pattA = @"\(\?\=\.\*\[([^\]]+)\](?:\+|\{[0-9],[0-9]?\})\)\.\*\$";
 							Regex regG = new Regex(pattern);
 							Regex regGreaterThanOne = new Regex(pattA);
-							var gMatch = regG.Match(special);
-							var gMatchGtOne = regGreaterThanOne.Match(special);
+							var gMatch = regG.Match(fieldPattern);
+							var gMatchGtOne = regGreaterThanOne.Match(fieldPattern);
 
 							string achars = "";
 							string acharsGtOne = "";
@@ -1766,7 +1764,7 @@ namespace SelvoZa
 								}
 							}
 							var invalidValue = nodeWithError == string.Empty ? " " : nodeWithError;
-							var patternRegex = new Regex(special);
+							var patternRegex = new Regex(fieldPattern);
 							var invalidCharsRegex = new Regex("");
 							var mandatoryCharsRegex = new Regex("");
 
@@ -2048,7 +2046,7 @@ namespace SelvoZa
 
 				XElement[] tabs = xdoc.Descendants("Table").ToArray();
 
-				partNumber = decimal.ToInt32(Convert.ToDecimal(xdoc.Descendants("Table").Count()) / Convert.ToDecimal(splitValue)) + 1;
+				partNumber = xdoc.Descendants("Table").Count() / splitValue + 1;
 				for (int i = 0; i < tabs.Count(); i++)
 				{
 					if (count == 0)
@@ -2235,9 +2233,8 @@ namespace SelvoZa
 				throw new NewException(string.Format("{0}: {1}", "File Combining Failed", e.Message));
 			}
 		}
-		internal static string[] ReplaceSplChars(string[] xmlReadLines)
+		internal static string[] ReplaceSplChars(string[] xmlLines)
 		{
-			string[] xmlLines = xmlReadLines;
 			Regex regexAscciiCheck = new Regex(@"[^ -~]");
 			Regex xmlUnacceptable = new Regex(@"&(?!(?:apos|quot|[gl]t|amp);|#)");
 			Regex quoteSpl = new Regex("‘|’|'|&apos;");

@@ -1336,7 +1336,7 @@ namespace SelvoZa
 
 		internal static void ValidationCounterAdd(int x)
 		{
-			if (x < 1 || x > 100)
+			if (x < 1 || x > valProTotal)
 			{
 				throw new NewException(string.Format("Cannot add less than 1 or greater than 100"));
 			}
@@ -1689,7 +1689,7 @@ namespace SelvoZa
 				XmlErrorListAdd(string.Format("Error in validating file type specific business rules and common business rules.", xmlFile) + ex.Message);
 			}
 
-			SetProgress(100);
+			SetProgress(valProTotal);
 		}
 		
 		private static void XmlReaderSettings_ValidationEventHandler(object sender, ValidationEventArgs e)

@@ -16,9 +16,9 @@ namespace SelvoZa
 
     public Encryptor(string password)
     {
-        var numArray = Encoding.UTF8.GetBytes(password);
-        var bytes = Encoding.UTF8.GetBytes(SaltValue);
-        _DeriveBytes = new Rfc2898DeriveBytes(numArray, bytes, PasswordIterations);
+        var passwordBytes = Encoding.UTF8.GetBytes(password);
+        var saltBytes = Encoding.UTF8.GetBytes(SaltValue);
+        _DeriveBytes = new Rfc2898DeriveBytes(passwordBytes, saltBytes, PasswordIterations);
         _InitVectorBytes = Encoding.UTF8.GetBytes(InitVector);
         _KeyBytes = _DeriveBytes.GetBytes(32);
     }
